@@ -1,0 +1,7 @@
+namespace Briletec.DependencyServices
+{
+    public interface IDataManager
+    {
+        SQLite.SQLiteConnection GetConnection();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Briletec.Helper
+{
+    public interface IIPAddressManager
+    {
+        string GetIPAddress();       
+    }
+}

@@ -1,0 +1,7 @@
+namespace Briletec.Helper
+{
+    public interface ISqlite
+    {
+        string GetLocalFilePath(string filename);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Briletec
+{
+    public interface IAppExit
+    {
+        void MakeAppExit();
+    }
+}

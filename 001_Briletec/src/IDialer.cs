@@ -1,0 +1,7 @@
+namespace Briletec
+{
+    public interface IDialer
+    {
+        bool Dial(string number);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Briletec
+{
+    public interface INotificationRegister
+    {
+        bool RegisterForPush(string DeviceToken, string[] _tags);
+    }
+}

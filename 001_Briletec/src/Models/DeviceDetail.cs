@@ -1,0 +1,13 @@
+namespace Briletec.Models
+{
+    /// <summary>
+    /// Holds no data.
+    /// </summary>
+    public class DeviceDetail
+    {
+        public DeviceDetail()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Briletec.Utils
+{
+    public interface ICommonUtils
+    {
+        string SaveDocument(string folderName, string name, string base64File);
+    }
+}
