@@ -1,4 +1,3 @@
-using Briletec.Services;
 using Briletec.Views;
 using System.Timers;
 using Xamarin.Essentials;

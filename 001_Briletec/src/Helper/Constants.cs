@@ -35,8 +35,9 @@ namespace Briletec.Helper
 
         /// <summary>
         /// Ends in a slash so relative route names combined with it keep the last path segment.
+        /// Read once from the environment variable BASE_APP_URL, so a run can point it elsewhere.
         /// </summary>
-        public const string BaseAppUrl = "http://appservices.example/api/";
+        public static readonly string BaseAppUrl = Environment.GetEnvironmentVariable("BASE_APP_URL") ?? "http://appservices.example/api/";
 
         public const string NoInternetTitle = "";
         public const string NoInternetText = "";

@@ -1,4 +1,3 @@
-using ImageCircle.Forms.Plugin.Images;
 using Briletec.Helper;
 using Briletec.Local_Data;
 using System;

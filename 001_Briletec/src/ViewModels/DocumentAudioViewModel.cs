@@ -1,7 +1,4 @@
 using MediaManager;
-using MediaManager.Library;
-using MediaManager.Media;
-using MediaManager.Player;
 using Xamarin.Forms;
 using System;
 using System.Windows.Input;

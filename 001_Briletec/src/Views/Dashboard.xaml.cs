@@ -198,9 +198,9 @@ namespace Briletec.Views
                 {
                     // profile is not null-checked here, so a missing profile throws into the catch
                     // below and skips the rest of this method.
-                    var settings = await service.GetSettings(profile.ITSNo);
+                    var settings = await service.GetSettings(profile.ITSNo, Guid.Parse(Preferences.Get("my_id", Guid.Empty.ToString())));
 
-                    StaticData.SaveAllSettings(settings);
+                    StaticData.SaveAllSettings(settings, false);
                 }
                 // A logged-out state brings up the login screen as a modal page on top of the
                 // dashboard.

@@ -2,17 +2,13 @@ using System;
 
 using Xamarin.Forms;
 using ZXing;
-using ZXing.Mobile;
 using System.Net.Http;
 using Newtonsoft.Json;
-using HijriDateConverter;
-using ImageCircle.Forms.Plugin.Abstractions;
 using Briletec.ViewModels;
 using Briletec.WebLayer;
 using Xamarin.Essentials;
 using Plugin.Media.Abstractions;
 using Plugin.Media;
-using Briletec.DataLayer;
 
 namespace Briletec.Views
 {

@@ -1,11 +1,8 @@
 using System;
-using System.Web.Services;
-using Briletec.Classes;
 using Briletec.Helper;
 using Briletec.Local_Data;
 using Briletec.Models;
 using Briletec.WebLayer;
-using ImageCircle.Forms.Plugin.Abstractions;
 using Newtonsoft.Json;
 using Plugin.FirebasePushNotification;
 using Xamarin.Forms;

@@ -23,7 +23,7 @@ namespace Briletec.Views
                 {
                     // Android-only setting so an https page can load http resources; must be set
                     // before Source.
-                    WebView.SetMixedContentMode(SelfAllocationView.On<Xamarin.Forms.PlatformConfiguration.Android>()
+                    Xamarin.Forms.PlatformConfiguration.AndroidSpecific.WebView.SetMixedContentMode(SelfAllocationView.On<Xamarin.Forms.PlatformConfiguration.Android>()
                     , MixedContentHandling.AlwaysAllow);
                     string url = Preferences.Get("SelfAllocationURL", "http://portal.example");
                     SelfAllocationView.Source = url;

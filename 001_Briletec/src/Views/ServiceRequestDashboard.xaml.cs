@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 using Briletec.Helper;
 using Xamarin.Essentials;
 using Briletec.Local_Data;
-using Briletec.Interfaces;
 
 namespace Briletec.Views
 {

@@ -33,7 +33,7 @@ namespace Briletec.WebLayer
             try
             {
                
-                var jsonstring = await GetData("https://appservices.example/api/GetPass/GetPasses?ITSId=" + ITSId);
+                var jsonstring = await GetData(Constants.BaseAppUrl + "GetPass/GetPasses?ITSId=" + ITSId);
                 return JsonConvert.DeserializeObject<List<Pass>>(jsonstring);
             }
             catch (Exception e)
@@ -48,7 +48,7 @@ namespace Briletec.WebLayer
         {
             try
             {
-                var jsonstring = await GetData("https://appservices.example/api/Settings/GetMobileMenuV2?ITSId=" + ItsNo);
+                var jsonstring = await GetData(Constants.BaseAppUrl + "Settings/GetMobileMenuV2?ITSId=" + ItsNo);
                 var allItems = JsonConvert.DeserializeObject<List<tblmobilemenu>>(jsonstring);
                 // Replaces the shared menu cache only after deserialisation succeeds; on failure
                 // the previous AllMenuItems is kept.
@@ -69,7 +69,7 @@ namespace Briletec.WebLayer
             try
             {
 
-                var jsonstring = await GetData("https://appservices.example/api/ServiceRequest/getCategoriesSR?ITSId="+ITSId);
+                var jsonstring = await GetData(Constants.BaseAppUrl + "ServiceRequest/getCategoriesSR?ITSId="+ITSId);
                 return JsonConvert.DeserializeObject<List<ServiceRequestCategory>>(jsonstring);
             }
             catch (Exception e)
@@ -83,7 +83,7 @@ namespace Briletec.WebLayer
         {
             try
             {
-                var jsonstring = await GetData("https://appservices.example/api/ServiceRequest/GetVenues");
+                var jsonstring = await GetData(Constants.BaseAppUrl + "ServiceRequest/GetVenues");
                 return JsonConvert.DeserializeObject<List<Venues>>(jsonstring);
             }
             catch (Exception e)
@@ -99,7 +99,7 @@ namespace Briletec.WebLayer
         {
             try
             {
-                var jsonstring = await GetData("https://appservices.example/api/Notifications/GetAllNotificationsByITSId?ITSid=" + itsid);
+                var jsonstring = await GetData(Constants.BaseAppUrl + "Notifications/GetAllNotificationsByITSId?ITSid=" + itsid);
                 return JsonConvert.DeserializeObject<List<NotificationModel>>(jsonstring);
             }
             catch (Exception e)
@@ -119,7 +119,7 @@ namespace Briletec.WebLayer
             {
                 // The token and key go into the query string without escaping; characters such as
                 // '&' or '+' would split or alter them.
-                var jsonstring = await GetData("https://appservices.example/api/Notifications/InsertFirebaseKey?ITSid=" + itsid + "&FirebaseKey=" + token+ "&OS="+ UniqueKey);
+                var jsonstring = await GetData(Constants.BaseAppUrl + "Notifications/InsertFirebaseKey?ITSid=" + itsid + "&FirebaseKey=" + token+ "&OS="+ UniqueKey);
 
                 // Non-generic DeserializeObject yields a JToken here, so ToString gives its JSON
                 // text; a null result would throw and fall into the catch.
@@ -136,7 +136,7 @@ namespace Briletec.WebLayer
         {
             try
             {
-                var jsonString = await GetData($"https://appservices.example/api/ServiceRequest/GetComplaintsByITS?ITSId={ITSId}");
+                var jsonString = await GetData(Constants.BaseAppUrl + $"ServiceRequest/GetComplaintsByITS?ITSId={ITSId}");
                 return JsonConvert.DeserializeObject<List<ComplaintModel>>(jsonString);
             }
             catch (Exception ex)
@@ -150,7 +150,7 @@ namespace Briletec.WebLayer
         {
             try
             {
-                var jsonstring = await GetData("https://appservices.example/api/ServiceRequest/GetComplaintTrailById?ComplaintId=" + ComplaintId);
+                var jsonstring = await GetData(Constants.BaseAppUrl + "ServiceRequest/GetComplaintTrailById?ComplaintId=" + ComplaintId);
                 return JsonConvert.DeserializeObject<List<ComplaintTrailResponse>>(jsonstring);
             }
             catch (Exception e)
@@ -166,7 +166,7 @@ namespace Briletec.WebLayer
             {
                 // A failed call returns an empty ITSProfile rather than null, so callers see
                 // default fields instead of an exception.
-                return JsonConvert.DeserializeObject<ITSProfile>(await GetData("https://appservices.example/api/Profile/GetITSProfile?ITSId=" + ITSNo));
+                return JsonConvert.DeserializeObject<ITSProfile>(await GetData(Constants.BaseAppUrl + "Profile/GetITSProfile?ITSId=" + ITSNo));
             }
             catch (Exception e)
             {
@@ -179,7 +179,7 @@ namespace Briletec.WebLayer
         {
             try
             {
-                return JsonConvert.DeserializeObject<List<MiqaatContacts>>(await GetData("https://appservices.example/api/Settings/GetMiqaatContacts"));
+                return JsonConvert.DeserializeObject<List<MiqaatContacts>>(await GetData(Constants.BaseAppUrl + "Settings/GetMiqaatContacts"));
             }
             catch (Exception e)
             {
@@ -193,7 +193,7 @@ namespace Briletec.WebLayer
             try
             {
                 // Errors are not logged here; any failure just yields an empty list.
-                return JsonConvert.DeserializeObject<List<MobileSettings>>(await GetData("https://appservices.example/api/Settings/GetAllMobileSettings?ITSId=" + ITSId.ToString() + "&AppId=" + AppId.ToString()));
+                return JsonConvert.DeserializeObject<List<MobileSettings>>(await GetData(Constants.BaseAppUrl + "Settings/GetAllMobileSettings?ITSId=" + ITSId.ToString() + "&AppId=" + AppId.ToString()));
             }
             catch (Exception)
             {
@@ -204,7 +204,7 @@ namespace Briletec.WebLayer
         {
             try
             {
-                return JsonConvert.DeserializeObject<List<IdCardModel>>(await GetData("https://appservices.example/api/IdCard/GetMyIdCards?ITSId=" + ITSId.ToString()));
+                return JsonConvert.DeserializeObject<List<IdCardModel>>(await GetData(Constants.BaseAppUrl + "IdCard/GetMyIdCards?ITSId=" + ITSId.ToString()));
             }
             catch (Exception)
             {
@@ -215,7 +215,7 @@ namespace Briletec.WebLayer
         {
             try
             {
-                return JsonConvert.DeserializeObject<List<DocumentModel>>(await GetData("https://appservices.example/api/Documents/GetDocuments_Featured?ITSId=" + ITSNo));
+                return JsonConvert.DeserializeObject<List<DocumentModel>>(await GetData(Constants.BaseAppUrl + "Documents/GetDocuments_Featured?ITSId=" + ITSNo));
             }
             catch (Exception e)
             {
@@ -290,7 +290,7 @@ namespace Briletec.WebLayer
                     // UnicodeEncoding.UTF8 is the inherited static Encoding.UTF8, so the body is
                     // sent as UTF-8.
                     var jsoncontent = new StringContent(serializeObject, UnicodeEncoding.UTF8, "application/json");
-                    var Response = await _httpClient1.PostAsync("https://appservices.example/api/ServiceRequest/PostServiceRequest", jsoncontent);
+                    var Response = await _httpClient1.PostAsync(Constants.BaseAppUrl + "ServiceRequest/PostServiceRequest", jsoncontent);
                     if(Response.IsSuccessStatusCode)
                     {
                         return "Success";
@@ -325,7 +325,7 @@ namespace Briletec.WebLayer
 
                 var serializeObject = JsonConvert.SerializeObject(_exceptions);
                 var jsoncontent = new StringContent(serializeObject, UnicodeEncoding.UTF8, "application/json");
-                var Response = await _httpClient1.PostAsync("https://appservices.example/api/ErrorLog/PostErrorLogs", jsoncontent);
+                var Response = await _httpClient1.PostAsync(Constants.BaseAppUrl + "ErrorLog/PostErrorLogs", jsoncontent);
                 if (Response.IsSuccessStatusCode)
                 {
                     return "Success";
@@ -358,7 +358,7 @@ namespace Briletec.WebLayer
 
                 var serializeObject = JsonConvert.SerializeObject(trail);
                 var jsoncontent = new StringContent(serializeObject, UnicodeEncoding.UTF8, "application/json");
-                var Response = await _httpClient1.PostAsync("https://appservices.example/api/ServiceRequest/PostComplaintTrail", jsoncontent);
+                var Response = await _httpClient1.PostAsync(Constants.BaseAppUrl + "ServiceRequest/PostComplaintTrail", jsoncontent);
                 if (Response.IsSuccessStatusCode)
                 {
                     return "Success";
@@ -394,7 +394,7 @@ namespace Briletec.WebLayer
 
                     var serializeObject = JsonConvert.SerializeObject(_login);
                     var jsoncontent = new StringContent(serializeObject, UnicodeEncoding.UTF8, "application/json");
-                    var Response =  await _httpClient1.PostAsync("https://appservices.example/api/Profile/Login", jsoncontent);
+                    var Response =  await _httpClient1.PostAsync(Constants.BaseAppUrl + "Profile/Login", jsoncontent);
                     if (Response.IsSuccessStatusCode)
                     {
                         var result = await Response.Content.ReadAsStringAsync();

@@ -1,0 +1,2 @@
+// Starts the backend stand-in: dotnet run --project stubs/Server -- --urls http://127.0.0.1:5080
+Briletec.Server.Backend.Create(args).Run();
