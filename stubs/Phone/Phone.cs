@@ -252,7 +252,7 @@ namespace Briletec.Phone
                 if (!modal.SendBackButtonPressed())
                     modal.Navigation.PopModalAsync();
             }
-            else if (!App.MainPage.SendBackButtonPressed())
+            else if (!App.MainPage.SendBackButtonPressed() && !Exited)
             {
                 notes.Add("EXIT");
                 Exited = true;
@@ -411,7 +411,7 @@ namespace Briletec.Phone
                 if (!Exited)
                 {
                     var page = TopPage();
-                    text.AppendLine("== " + page.GetType().Name + " \"" + page.Title + "\"");
+                    text.AppendLine("== " + page.GetType().Name + " \"" + (string.IsNullOrEmpty(page.Title) ? (page.Parent as Page)?.Title : page.Title) + "\"");
                     foreach (var item in Visible(page))
                         if (item.Line != null)
                             text.AppendLine(item.Line);

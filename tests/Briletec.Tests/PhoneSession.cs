@@ -14,17 +14,25 @@ namespace Briletec.Tests
     /// </summary>
     public sealed class PhoneSession : IDisposable
     {
-        static readonly Lazy<string> backend = new Lazy<string>(() =>
+        public const string QrKey = "test-key-of-24-bytes-ok!";
+        static string url;
+        static readonly Lazy<bool> backend = new Lazy<bool>(() =>
+        {
+            Server.Backend.Create(new[] { "--urls", url }).StartAsync().GetAwaiter().GetResult();
+            return true;
+        });
+
+        /// <summary>The app reads its settings once, so they are set before any of its code runs.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Settings()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            var url = "http://127.0.0.1:" + port;
-            Server.Backend.Create(new[] { "--urls", url }).StartAsync().GetAwaiter().GetResult();
             Environment.SetEnvironmentVariable("BASE_APP_URL", url + "/api/");
-            return url;
-        });
+            Environment.SetEnvironmentVariable("PASS_QR_KEY", QrKey);
+        }
 
         public Phone.Phone Phone { get; private set; }
         public string Screen { get; private set; }

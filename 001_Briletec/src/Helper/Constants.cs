@@ -34,6 +34,12 @@ namespace Briletec.Helper
         public const int SyncMins = 2;
 
         /// <summary>
+        /// TripleDES key of the pass QR (16 or 24 bytes), read once from the environment variable
+        /// PASS_QR_KEY; the code keeps only a placeholder.
+        /// </summary>
+        public static readonly string PassQrKey = Environment.GetEnvironmentVariable("PASS_QR_KEY") ?? "ENCRYPTION_KEY_PLACEHOLDER";
+
+        /// <summary>
         /// Ends in a slash so relative route names combined with it keep the last path segment.
         /// Read once from the environment variable BASE_APP_URL, so a run can point it elsewhere.
         /// </summary>

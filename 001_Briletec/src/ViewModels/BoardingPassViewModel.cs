@@ -52,7 +52,7 @@ namespace Briletec.ViewModels
 
             HifzStatus = "Hifz Status : " + StaticData.UserProfile.HifzStatus;
             LastSyncDateTime = StaticData.CurrentPass.LastSyncDateTime.ToString();
-            miqaatname = "4th Moharram Ul Haram";
+            miqaatname = StaticData.CurrentPass.MiqaatName;
             // IsHadya is a string; bool.Parse accepts only "True" or "False" in any case and
             // throws on anything else, including null.
             if (bool.Parse(StaticData.CurrentPass.IsHadya))
@@ -74,8 +74,7 @@ namespace Briletec.ViewModels
             }
             else
             {
-                // isChild ends up true on both branches.
-                isChild = true;
+                isChild = false;
                 childcount = "0" + StaticData.CurrentPass.CHILDCOUNT;
             }
         }

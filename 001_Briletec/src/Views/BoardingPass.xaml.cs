@@ -33,7 +33,7 @@ namespace Briletec.Views
             {
                 // QR payload is the encrypted concatenation of the event ID and member ID with no
                 // separator, e.g. 12 and 345 give "12345" before encryption.
-                var Encrypted = StaticData.Encrypt(StaticData.CurrentPass.MiqaatID.ToString() + StaticData.CurrentPass.ITSID.ToString(), "ENCRYPTION_KEY_PLACEHOLDER");
+                var Encrypted = StaticData.Encrypt(StaticData.CurrentPass.MiqaatID.ToString() + StaticData.CurrentPass.ITSID.ToString(), Constants.PassQrKey);
                 
 
                 // A fresh view replaces qrResult's content each call, so repeated loads do not

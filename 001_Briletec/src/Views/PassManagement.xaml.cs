@@ -147,7 +147,7 @@ namespace Briletec.Views
             {
                 // A null selection still opens BoardingPass, with CurrentPass set to null.
                 StaticData.CurrentPass = PassListView.SelectedItem as Pass;
-                Navigation.PushAsync(new BoardingPass());
+                Navigation.PushModalAsync(new BoardingPass());
             }
             catch (Exception ex)
             {
