@@ -27,6 +27,7 @@ namespace Briletec.Phone
     public class Phone : IDisposable, IPlatformServices, IDialer, IAppExit, IIPAddressManager, ISystemResourcesProvider
     {
         static int httpInFlight;
+        static long lastHttp;
         static readonly object watchGate = new object();
         static bool watching;
 
@@ -95,8 +96,8 @@ namespace Briletec.Phone
             while (Stopwatch.GetTimestamp() < deadline)
             {
                 Thread.Sleep(25);
-                var idle = Stopwatch.GetTimestamp() - Interlocked.Read(ref lastWork);
-                if (queue.Count == 0 && busy == 0 && Volatile.Read(ref httpInFlight) == 0 && idle > Stopwatch.Frequency * 3 / 10)
+                var idle = Stopwatch.GetTimestamp() - Math.Max(Interlocked.Read(ref lastWork), Interlocked.Read(ref lastHttp));
+                if (queue.Count == 0 && busy == 0 && Volatile.Read(ref httpInFlight) <= 0 && ThreadPool.PendingWorkItemCount == 0 && idle > Stopwatch.Frequency * 3 / 10)
                     return;
             }
         }
@@ -170,8 +171,8 @@ namespace Briletec.Phone
         /// <summary>Runs one command, waits until the app is quiet and returns the screen.</summary>
         public string Run(string command)
         {
-            var words = command.Trim().Split(' ', 2);
-            var rest = words.Length > 1 ? words[1].Trim() : "";
+            var words = command.TrimStart().TrimEnd('\r', '\n').Split(' ', 2);
+            var rest = words.Length < 2 ? "" : words[0] == "type" ? words[1] : words[1].Trim();
             string error = null;
             if (Exited)
                 return "The app has ended.";
@@ -586,6 +587,7 @@ namespace Briletec.Phone
             {
                 if (e.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref httpInFlight);
                 else if (e.Key == "System.Net.Http.HttpRequestOut.Stop") Interlocked.Decrement(ref httpInFlight);
+                Interlocked.Exchange(ref lastHttp, Stopwatch.GetTimestamp());
             }
             public void OnCompleted() { }
             public void OnError(Exception error) { }

@@ -11,6 +11,11 @@ namespace Briletec.BusinessLayer
     {
         public static async void SyncAllModules()
         {
+            SyncNotifications();
+            syncExceptions();
+            SyncMobileMenu();
+            SyncPasses();
+            SyncDocs();
         }
 
         private static async void SyncNotifications()

@@ -29,14 +29,13 @@ namespace Briletec.Local_Data
             _connection = new SQLiteAsyncConnection(databasePath, true); //  Assignment
             try
             {
-                // These CreateTableAsync tasks are not awaited, so the catch sees only synchronous
-                // throws and early queries can run before the tables exist.
-                _connection.CreateTableAsync<tblmobilemenu>();
-                _connection.CreateTableAsync<DeviceRegistration>();
-                _connection.CreateTableAsync<LocalImageModel>();
-                _connection.CreateTableAsync<Pass>();
-                _connection.CreateTableAsync<MiqaatContacts>();
-                _connection.CreateTableAsync<NotificationModel>();
+                // Waits, as DocumentRepository does, so the tables exist before the first query.
+                _connection.CreateTableAsync<tblmobilemenu>().Wait();
+                _connection.CreateTableAsync<DeviceRegistration>().Wait();
+                _connection.CreateTableAsync<LocalImageModel>().Wait();
+                _connection.CreateTableAsync<Pass>().Wait();
+                _connection.CreateTableAsync<MiqaatContacts>().Wait();
+                _connection.CreateTableAsync<NotificationModel>().Wait();
             }
             catch(Exception Ex)
             {

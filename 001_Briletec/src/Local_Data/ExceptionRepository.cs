@@ -18,6 +18,8 @@ namespace Briletec.Local_Data
     /// </summary>
     public class ExceptionRepository
     {
+        // Ids count up from the start time's ticks, so rows of earlier runs keep theirs.
+        static long lastId = DateTime.Now.Ticks;
         SQLiteAsyncConnection _connection;
         public ExceptionRepository()
         {
@@ -61,6 +63,7 @@ namespace Briletec.Local_Data
             try
             {
                 ExceptionModel complaintModel = new ExceptionModel();
+                complaintModel.Id = System.Threading.Interlocked.Increment(ref lastId);
                 complaintModel.ITSId = Preferences.Get("ITSNo", 0);
                 complaintModel.isSynced = false;
                 complaintModel.Module = module;

@@ -31,10 +31,11 @@ namespace Briletec.Views
         Webservice service = new Webservice();
 		public Dashboard()
 		{
-            // LoadSettings is async void, so the constructor continues as soon as it reaches its
-            // first await and does not wait for the settings download to finish.
-            LoadSettings();
 			InitializeComponent();
+            // LoadSettings is async void, so the constructor continues as soon as it reaches its
+            // first await and does not wait for the settings download to finish. It sets the
+            // buttons' visibility, so it runs once they exist.
+            LoadSettings();
             // LoadDashboardData is also fire-and-forget. It may set islogout and navigate away
             // while the rest of the constructor is still running.
             LoadDashboardData();
