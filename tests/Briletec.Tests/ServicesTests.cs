@@ -67,6 +67,8 @@ namespace Briletec.Tests
             Assert.StartsWith("== SRDetail", screen);
             Assert.Contains("Fan not working near gate 3", screen);
             Assert.Contains("[Close Concern]", screen);
+            Assert.DoesNotContain("Open concerns:\n0\n", session.Do("back", "back"));
+            Assert.Contains("Open concerns:", session.Screen);
         }
 
         [Fact]
