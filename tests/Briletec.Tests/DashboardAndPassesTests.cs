@@ -58,6 +58,14 @@ namespace Briletec.Tests
             Assert.StartsWith("== Login", session.Restart().Screen);
             session.Dispose();
 
+            var noProfile = new PhoneSession();
+            noProfile.SignIn();
+            DataManager<ITSProfile>.Instance.DeleteAll();
+            noProfile = noProfile.Restart();
+            Assert.StartsWith("== Login", noProfile.Screen);
+            Assert.False(Preferences.Get("IsUserLoggedIn", true));
+            noProfile.Dispose();
+
             using var forced = new PhoneSession();
             var screen = forced.Do("type ITSTxt 30300002", "type PasswordTxt its-pass-2", "tap Sign In");
             Assert.StartsWith("== Login", screen);

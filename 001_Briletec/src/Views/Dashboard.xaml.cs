@@ -539,9 +539,10 @@ namespace Briletec.Views
                     Preferences.Set("IsUserLoggedIn", false);
                     try
                     {
-                        // PopAsync fails when there is nothing to go back to. In that case the
-                        // login screen is pushed as a modal page instead.
-                        await Navigation.PopAsync();
+                        // PopAsync gives no page, or fails, when there is nothing to go back to.
+                        // In that case the login screen is pushed as a modal page instead.
+                        if (await Navigation.PopAsync() == null)
+                            await Navigation.PushModalAsync(new Login());
                     }
                     catch(Exception ex)
                     {
