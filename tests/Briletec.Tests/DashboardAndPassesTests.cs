@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 using Briletec.Local_Data;
 using Briletec.Models;
+using SQLite;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
@@ -86,7 +87,16 @@ namespace Briletec.Tests
             Assert.DoesNotContain("Ashara Day 1", session.Do("type MiqaatPassSearchBar DAY 2"));
             Assert.Contains("Ashara Day 1", session.Do("type MiqaatPassSearchBar ", "refresh PassListView"));
             session = session.Restart(network: "None");
-            Assert.Contains("Ashara Day 2 | East Hall", session.Do("tap My Passes"));
+            var db = new SQLiteConnection(Helper.Constants.DatabasePath);
+            db.Execute("DELETE FROM Pass WHERE MiqaatName = ?", "Ashara Day 2");
+            db.Insert(new tblmobilemenu { MenuId = 1, DisplayName = "Home" });
+            screen = session.Do("tap My Passes");
+            Assert.Contains("Ashara Day 1 | Main Hall", screen);
+            Assert.DoesNotContain("Ashara Day 2", screen);
+            Assert.False(session.Phone.Exited);
+            Assert.Contains("Urs Majlis", session.Do("tap Pass History"));
+            Environment.SetEnvironmentVariable("NETWORK_ACCESS", null);
+            Assert.Contains("Ashara Day 2 | East Hall", session.Do("back", "refresh PassListView"));
             session.Dispose();
         }
 
@@ -130,13 +140,21 @@ namespace Briletec.Tests
         {
             var session = new PhoneSession();
             session.SignIn();
+            session.Do("tap My Passes");
+            session = session.Restart(network: "None");
+            Assert.Contains("ALERT No Internet Connection available", session.Do("tap My Passes", "tap Gate Map"));
+            session = session.Restart();
             Assert.Contains("PDF pdfViewerControl: 295 bytes, 2 pages", session.Do("tap My Passes", "tap Gate Map"));
+            session.Do("back", "tap Gate Map");
+            Assert.Equal(1, new SQLiteConnection(Helper.Constants.DatabasePath).Table<DocumentsLocal>().Count());
             session = session.Restart(network: "None");
             Assert.Contains("PDF pdfViewerControl: 295 bytes, 2 pages", session.Do("tap My Passes", "tap Gate Map"));
             session = session.Restart();
             session.Do("answer Later");
             Preferences.Set("GateMapPassURL", "briletec");
             Assert.Contains("ALERT Alert: Gate Map not available at this moment", session.Do("tap My Passes", "tap Gate Map"));
+            session = session.Restart(network: "None");
+            Assert.Contains("PDF pdfViewerControl: 295 bytes, 2 pages", session.Do("tap My Passes", "tap Gate Map"));
             session.Dispose();
         }
 

@@ -19,7 +19,10 @@ namespace Briletec.Tests
         {
             var session = new PhoneSession();
             session.SignIn();
-            var screen = session.Do("tap View All Notifications");
+            Environment.SetEnvironmentVariable("NETWORK_ACCESS", "None");
+            Assert.DoesNotContain("Majlis timings", session.Do("tap View All Notifications"));
+            Environment.SetEnvironmentVariable("NETWORK_ACCESS", null);
+            var screen = session.Do("refresh NotificationsListView");
             Assert.Contains("#1 Majlis timings changed | General | Dec 11, 2026 - 06:30 PM", screen);
             screen = session.Do("type NotSearchBar CONCERNS");
             Assert.Contains("Your concern was answered", screen);
@@ -63,11 +66,14 @@ namespace Briletec.Tests
             Assert.Contains("SR 101", session.Do("tap All"));
             Assert.Contains("SR 101", session.Do("refresh RequestsListBox"));
             Assert.Contains("SR 101", new ServiceRepository().GetAllComplaints().Result.Select(c => c.ComplaintId));
-            screen = session.Do("tap SR 101");
+            screen = session.Do("tap All", "tap SR 101");
             Assert.StartsWith("== SRDetail", screen);
             Assert.Contains("Fan not working near gate 3", screen);
             Assert.Contains("[Close Concern]", screen);
-            Assert.DoesNotContain("Open concerns:\n0\n", session.Do("back", "back"));
+            session.Do("back");
+            var concerns = ((NavigationPage)((FlyoutPage)session.Phone.App.MainPage).Detail).CurrentPage;
+            Assert.Equal(Color.White, ((Button)concerns.FindByName("AllBtn")).BackgroundColor);
+            Assert.DoesNotContain("Open concerns:\n0\n", session.Do("back"));
             Assert.Contains("Open concerns:", session.Screen);
         }
 
@@ -173,7 +179,13 @@ namespace Briletec.Tests
             Assert.Contains("[Play / Pause] play.png", session.Do("tap Play / Pause"));
             Assert.False(MediaManager.CrossMediaManager.Current.IsPlaying);
             Assert.EndsWith("/files/recitation.mp3", MediaManager.CrossMediaManager.Current.Source);
-            Assert.Contains("Favourites", session.Do("tap Add to Favourites", "back"));
+            var details = ((NavigationPage)((FlyoutPage)session.Phone.App.MainPage).Detail).CurrentPage;
+            var audio = (ViewModels.DocumentAudioViewModel)((View)details.FindByName("AudioStack")).BindingContext;
+            Assert.Contains("Favourites", session.Do("tap Play / Pause", "tap Add to Favourites", "back"));
+            System.Threading.Thread.Sleep(1100);
+            var position = audio.Position;
+            System.Threading.Thread.Sleep(1100);
+            Assert.Equal(position, audio.Position);
             var visited = DataManager<DocumentModel>.Instance.GetAll().Single(d => d.DocumentDisplayName == "Daily Dua").LastVisitedDatetime;
             Assert.True(DateTime.Now - visited < TimeSpan.FromMinutes(1));
             session = session.Restart(network: "None");

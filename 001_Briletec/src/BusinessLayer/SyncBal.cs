@@ -33,6 +33,7 @@ namespace Briletec.BusinessLayer
             }
             catch (Exception ex)
             {
+                new ExceptionRepository().AddException(ex, "SyncNotifications");
             }
         }       
 
@@ -44,17 +45,24 @@ namespace Briletec.BusinessLayer
 
         public static async void SyncMobileMenu()
         {
-            Webservice service = new Webservice();
-            DbRepository dbrep = new DbRepository();
-            var ITS = Preferences.Get("ITSNo", 0);
-            var MenuDetails = await service.GetFullMenu(ITS);
-            List<System.Threading.Tasks.Task> taskArray = new List<System.Threading.Tasks.Task>();
-            foreach (tblmobilemenu details in MenuDetails)
+            try
             {
-                taskArray.Add(dbrep.AddorUpdateMenu(details));
-            }
+                Webservice service = new Webservice();
+                DbRepository dbrep = new DbRepository();
+                var ITS = Preferences.Get("ITSNo", 0);
+                var MenuDetails = await service.GetFullMenu(ITS);
+                List<System.Threading.Tasks.Task> taskArray = new List<System.Threading.Tasks.Task>();
+                foreach (tblmobilemenu details in MenuDetails)
+                {
+                    taskArray.Add(dbrep.AddorUpdateMenu(details));
+                }
 
-            await System.Threading.Tasks.Task.WhenAll(taskArray);
+                await System.Threading.Tasks.Task.WhenAll(taskArray);
+            }
+            catch (Exception ex)
+            {
+                new ExceptionRepository().AddException(ex, "SyncMobileMenu");
+            }
         }
 
         public static async void SyncPasses()

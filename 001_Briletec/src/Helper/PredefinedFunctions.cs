@@ -32,6 +32,7 @@ namespace Briletec.Helper
             // This waits on a network call to the web service for the device's IP address.
             log.ipAddress = await webservice.getip();
             log.IsSynced = false;
+            exceptionRepository.AddDBexception(log);
 
 
         }

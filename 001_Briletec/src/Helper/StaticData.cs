@@ -70,11 +70,11 @@ namespace Briletec.Helper
                     return typeof(PassManagement);
                 case "dashboard":
                     return typeof(Dashboard);
-                case "sraddPage":
+                case "sraddpage":
                     return typeof(ServiceRequestDashboard);
                 case "broadcasts":
                     return typeof(Dashboard);
-                case "beedback/error":
+                case "feedback/error":
                     return typeof(Dashboard);
                 case "documents":
                     return typeof(DocumentLanding);
@@ -134,7 +134,7 @@ namespace Briletec.Helper
                 {
                     Preferences.Set("isgreetingshown", false);
                 }
-                Preferences.Set("AppVersion", settings.Where(a => a.KeyName == "isCallHelpLine").FirstOrDefault().KeyValue);
+                Preferences.Set("AppVersion", settings.Where(a => a.KeyName == "AppVersion").FirstOrDefault().KeyValue);
                 Preferences.Set("isCallHelpLine", bool.Parse(settings.Where(a => a.KeyName == "isCallHelpLine").FirstOrDefault().KeyValue));
                 Preferences.Set("FeedbackMessage", settings.Where(a => a.KeyName == "FeedbackMessage").FirstOrDefault().KeyValue);
                 Preferences.Set("isMiqaatButton", bool.Parse(settings.Where(a => a.KeyName == "isMiqaatButton").FirstOrDefault().KeyValue));
@@ -204,7 +204,7 @@ namespace Briletec.Helper
             }
             catch (Exception ex)
             {
-
+                new ExceptionRepository().AddException(ex, "Saving settings");
             }
         }
         public static bool islogout { get; set; }

@@ -39,22 +39,24 @@ namespace Briletec.Local_Data
             }
             catch(Exception Ex)
             {
-
+                ExceptionRepository ER = new ExceptionRepository();
+                ER.AddException(Ex, "Creating local tables");
             }
 
         }
         
 
         /// <summary>
-        /// Drops tasks are fired without awaiting, and MiqaatContacts is not dropped.
+        /// Drops every table this repository creates, one after the other.
         /// </summary>
-        public void dropAllTables()
+        public async Task dropAllTables()
         {
-            _connection.DropTableAsync<tblmobilemenu>();
-            _connection.DropTableAsync<DeviceRegistration>();
-            _connection.DropTableAsync<LocalImageModel>();
-           _connection.DropTableAsync<Pass>();
-            _connection.DropTableAsync<NotificationModel>();
+            await _connection.DropTableAsync<tblmobilemenu>();
+            await _connection.DropTableAsync<DeviceRegistration>();
+            await _connection.DropTableAsync<LocalImageModel>();
+           await _connection.DropTableAsync<Pass>();
+            await _connection.DropTableAsync<MiqaatContacts>();
+            await _connection.DropTableAsync<NotificationModel>();
         }
 
         /// <summary>
@@ -182,7 +184,7 @@ namespace Briletec.Local_Data
         }
 
         /// <summary>
-        /// Only clears existing notifications; the list passed in is never inserted.
+        /// Replaces the stored notifications with the list passed in.
         /// </summary>
         public async Task AddNewNotifications(List<NotificationModel> model)
         {
@@ -196,6 +198,7 @@ namespace Briletec.Local_Data
                         await _connection.DeleteAsync(item);
                     }
                 }
+                await _connection.InsertAllAsync(model);
             }
             catch (Exception ex)
             {
@@ -398,7 +401,7 @@ namespace Briletec.Local_Data
                 // ImageName.
                 var localimage = await GetImageByImageName(imagename);
 
-                if (localimage.ImageName != "") {
+                if (string.IsNullOrEmpty(localimage.ImageName)) {
 
                     await _connection.InsertAsync(image);
                 } else

@@ -73,6 +73,8 @@ namespace Briletec.Local_Data
             }
             catch (Exception ex)
             {
+                ExceptionRepository ER = new ExceptionRepository();
+                ER.AddException(ex, "Saving documents");
                 return 0;
             }
             
@@ -89,15 +91,18 @@ namespace Briletec.Local_Data
                 // Expiry in days from preferences, 10 if unset. A document visited on day 1 is
                 // counted as expired after day 11.
                 var docexpiry = Preferences.Get("DocumentExpiry", 10);
-                // Selects documents visited within the expiry window, the opposite of
-                // DeleteOldDocs_notOpened.
-                var pendingdocstodelete = await _connection.Table<DocumentModel>().Where(a => a.LastVisitedDatetime.AddDays(docexpiry) > DateTime.Now).ToListAsync();
+                // Selects documents not visited within the expiry window. The cut-off is worked out
+                // here, as SQLite has no AddDays.
+                var expiredBefore = DateTime.Now.AddDays(-docexpiry);
+                var pendingdocstodelete = await _connection.Table<DocumentModel>().Where(a => a.LastVisitedDatetime < expiredBefore).ToListAsync();
                 List< DocumentsLocal> PendingDocumentDetailsTodelete = new List<DocumentsLocal>();
                 foreach (var item in pendingdocstodelete)
                 {
-                    // FirstOrDefaultAsync returns null when no content row exists, so the list can
-                    // contain nulls.
-                    PendingDocumentDetailsTodelete.Add(await _connection.Table<DocumentsLocal>().Where(a => a.DocName == item.DocumentDisplayName).FirstOrDefaultAsync()); 
+                    // FirstOrDefaultAsync returns null when no content row exists; only stored
+                    // content is deleted.
+                    var content = await _connection.Table<DocumentsLocal>().Where(a => a.DocName == item.DocumentDisplayName).FirstOrDefaultAsync();
+                    if (content != null)
+                        PendingDocumentDetailsTodelete.Add(content); 
                 }
                 var deleteTasks = new List<Task>();
                 foreach (var item in pendingdocstodelete)
@@ -110,13 +115,12 @@ namespace Briletec.Local_Data
                     deleteTasks.Add(_connection.DeleteAsync(item));
 
                 }
-                // The WhenAll task is not awaited, so the method returns before the deletes finish
-                // and their errors are not caught.
-                Task.WhenAll(deleteTasks);
+                await Task.WhenAll(deleteTasks);
             }
             catch (Exception ex)
             {
-
+                ExceptionRepository ER = new ExceptionRepository();
+                ER.AddException(ex, "Deleting unused documents");
             }
         }
 
@@ -130,11 +134,14 @@ namespace Briletec.Local_Data
                                 
                 var docexpiry = Preferences.Get("DocumentExpiry", 10);
                 // Selects documents whose last visit plus the expiry is already past.
-                var pendingdocstodelete = await _connection.Table<DocumentModel>().Where(a => a.LastVisitedDatetime.AddDays(docexpiry) < DateTime.Now).ToListAsync();
+                var expiredBefore = DateTime.Now.AddDays(-docexpiry);
+                var pendingdocstodelete = await _connection.Table<DocumentModel>().Where(a => a.LastVisitedDatetime < expiredBefore).ToListAsync();
                 List<DocumentsLocal> PendingDocumentDetailsTodelete = new List<DocumentsLocal>();
                 foreach (var item in pendingdocstodelete)
                 {
-                    PendingDocumentDetailsTodelete.Add(await _connection.Table<DocumentsLocal>().Where(a => a.DocName == item.DocumentDisplayName).FirstOrDefaultAsync());
+                    var content = await _connection.Table<DocumentsLocal>().Where(a => a.DocName == item.DocumentDisplayName).FirstOrDefaultAsync();
+                    if (content != null)
+                        PendingDocumentDetailsTodelete.Add(content);
                 }
                 var deleteTasks = new List<Task>();
                 foreach (var item in pendingdocstodelete)
@@ -147,22 +154,23 @@ namespace Briletec.Local_Data
                     deleteTasks.Add(_connection.DeleteAsync(item));
 
                 }
-                Task.WhenAll(deleteTasks);
+                await Task.WhenAll(deleteTasks);
             }
             catch (Exception ex)
             {
-
+                ExceptionRepository ER = new ExceptionRepository();
+                ER.AddException(ex, "Deleting expired documents");
             }
         }
 
         /// <summary>
-        /// The insert task is not awaited, so the catch only sees synchronous throws.
+        /// Stores a document's content; a failed insert is logged.
         /// </summary>
-        public void AddDocData(DocumentsLocal doc)
+        public async Task AddDocData(DocumentsLocal doc)
         {
             try
             {
-                _connection.InsertAsync(doc);
+                await _connection.InsertAsync(doc);
             }
             catch (Exception ex)
             {

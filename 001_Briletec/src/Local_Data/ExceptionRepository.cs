@@ -26,7 +26,9 @@ namespace Briletec.Local_Data
             // The true argument makes SQLite-net store DateTime values as ticks, so CreatedOn
             // keeps full precision.
             _connection = new SQLiteAsyncConnection(Constants.DatabasePath, true);
-            _connection.CreateTableAsync<ExceptionModel>();
+            // Waits, as DbRepository does, so the tables exist before the first insert.
+            _connection.CreateTableAsync<ExceptionModel>().Wait();
+            _connection.CreateTableAsync<ErrorLog>().Wait();
         }
 
         /// <summary>
@@ -119,11 +121,11 @@ namespace Briletec.Local_Data
             }
         }
 
-        public void AddDBexception(ErrorLog error)
+        public async void AddDBexception(ErrorLog error)
         {
             try
             {
-                _connection.InsertAsync(error);
+                await _connection.InsertAsync(error);
             }
             catch (Exception e)
             {

@@ -19,15 +19,16 @@ namespace Briletec.Local_Data
         {
             var dbPath = Constants.DatabasePath;
             _connection = new SQLiteAsyncConnection(dbPath, true);
-            _connection.CreateTableAsync<ComplaintModel>();
+            // Waits, as DbRepository does, so the table exists before the first query.
+            _connection.CreateTableAsync<ComplaintModel>().Wait();
         }
         /// <summary>
         /// This drops the table with all its rows. The next ServiceRepository created makes it
         /// again, empty, in its constructor.
         /// </summary>
-        public void dropAllTables()
+        public async Task dropAllTables()
         {
-            _connection.DropTableAsync<ComplaintModel>();
+            await _connection.DropTableAsync<ComplaintModel>();
         }
 
         /// <summary>
@@ -66,7 +67,8 @@ namespace Briletec.Local_Data
             }
             catch (Exception er)
             {              
-                
+                ExceptionRepository exceptionRepository = new ExceptionRepository();
+                exceptionRepository.AddException(er, "Deleting complaints");
             }
 
         }
@@ -74,15 +76,15 @@ namespace Briletec.Local_Data
 
         // to add all complaints
         // will b used to add in bulk
-        public void AddAllComplaints(List<ComplaintModel> Complaints)
+        public async void AddAllComplaints(List<ComplaintModel> Complaints)
         {
             try
             {
-                // Each complaint is inserted as a new row. Unlike UpdateOrAddComplaints, there is
-                // no check for an existing ComplaintId.
+                // Each complaint is inserted, or replaces the row that already has its
+                // ComplaintId, so a repeated id keeps the later complaint.
                 foreach(var c in Complaints)
                 {
-                    _connection.InsertAsync(c);
+                    await _connection.InsertOrReplaceAsync(c);
                 }
 
             }
@@ -119,7 +121,8 @@ namespace Briletec.Local_Data
             }
             catch (Exception er)
             {              
-                
+                ExceptionRepository exceptionRepository = new ExceptionRepository();
+                exceptionRepository.AddException(er, "Updating complaints");
             }
         }
     }

@@ -71,12 +71,11 @@ namespace Briletec.Models
     }
 
     /// <summary>
-    /// Has no [PrimaryKey], so DeleteAsync on these rows from SQLite-net needs a key it does not
-    /// have.
+    /// A document's kept content, keyed by DocName, so DeleteAsync removes the copy of that name.
     /// </summary>
     public class DocumentsLocal
     {
-
+        [PrimaryKey]
         public string DocName { get; set; }
         public string DocStream { get; set; }
         public DateTime LastUpdatedOn { get; set; }

@@ -9,6 +9,7 @@ namespace Briletec.ViewModels
     {
        TimeSpan duration, position;
        bool isPlaying;
+       bool isReleased;
        double maximum = 100;
 
         /// <summary>
@@ -119,22 +120,33 @@ namespace Briletec.ViewModels
           
            await mediaInfo.Play(url);
             IsPlaying = true;
-            // The handler is attached after Play is awaited, and a new one is added on every call
-            // on the shared CrossMediaManager instance.
-            mediaInfo.MediaItemFinished += (o, v) =>
-            {
-                IsPlaying = false;
-            };
+            // The handler is attached after Play is awaited, on the shared CrossMediaManager
+            // instance; Release takes it off again.
+            mediaInfo.MediaItemFinished += MediaItemFinished;
 
-            // Polls every 500 ms and returning true keeps the timer alive indefinitely, even after
-            // the media ends or this view model is discarded.
+            // Polls every 500 ms until Release is called.
             Device.StartTimer(TimeSpan.FromMilliseconds(500), () =>
                 {
                     Duration = mediaInfo.Duration;
                     Maximum = duration.TotalSeconds;
                     Position = mediaInfo.Position;
-                    return true;
+                    return !isReleased;
             });
+        }
+
+        void MediaItemFinished(object sender, EventArgs e)
+        {
+            IsPlaying = false;
+        }
+
+        /// <summary>
+        /// Called when the page that shows this view model is gone: stops polling the player and
+        /// lets go of the shared player's event, so the view model can be collected.
+        /// </summary>
+        public void Release()
+        {
+            isReleased = true;
+            CrossMediaManager.Current.MediaItemFinished -= MediaItemFinished;
         }
     }
 }

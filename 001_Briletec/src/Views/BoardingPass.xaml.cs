@@ -53,6 +53,7 @@ namespace Briletec.Views
             }
             catch (Exception e)
             {
+                new ExceptionRepository().AddException(e, "Pass QR");
             }
         }
         private async void LoadBarcodeImage()

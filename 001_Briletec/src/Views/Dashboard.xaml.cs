@@ -60,10 +60,17 @@ namespace Briletec.Views
             MonthnYeartxtHijri.Text = hijriDateTime.ArabicMonth + " " + hijriDateTime.ArabicYear;
             #endregion
             // Pull-to-refresh always uses the profile held in StaticData, not a fresh read from
-            // local storage. EndRefresh runs only if the load completes without throwing.
+            // local storage. A failed load is logged and the refresh still ends.
             NotificationsListview.RefreshCommand = new Command(async () =>
                 {
-                    await LoadNotificationsFromInternet(StaticData.UserProfile);
+                    try
+                    {
+                        await LoadNotificationsFromInternet(StaticData.UserProfile);
+                    }
+                    catch (Exception ex)
+                    {
+                        exrep.AddException(ex, "Refreshing dashboard notifications");
+                    }
                     this.NotificationsListview.EndRefresh();
                 });
             #region Quick links
@@ -256,7 +263,9 @@ namespace Briletec.Views
             }
             catch (Exception ex)
             {
-
+                exrep.AddException(ex, "Loading dashboard notifications");
+                NoNotificationsGrid.IsVisible = true;
+                NotificationStack.IsVisible = false;
             }
 
         }

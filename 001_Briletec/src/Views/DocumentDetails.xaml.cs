@@ -41,15 +41,19 @@ namespace Briletec.Views
                 var doc = await rep.GetDocData(StaticData.DocName);
                 if (PredefinedFunctions.isConnectionAvailable())
                 {
-                    if (doc != null)
-                    { await rep.DeleteDocData(doc); }
                     var stream = await new Webservice().GetPDFStream(StaticData.DocURL);
                     pdfViewerControl.LoadDocument(stream);
                     stream.Position = 0;
                     using (MemoryStream ms = new MemoryStream())
                     {
                         stream.CopyTo(ms);
-                        rep.AddDocData(new DocumentsLocal() { DocName = StaticData.DocName, DocStream = Convert.ToBase64String(ms.ToArray()), LastUpdatedOn = DateTime.Now });
+                        // The kept copy is replaced only once the document has been downloaded.
+                        if (ms.Length > 0)
+                        {
+                            if (doc != null)
+                            { await rep.DeleteDocData(doc); }
+                            await rep.AddDocData(new DocumentsLocal() { DocName = StaticData.DocName, DocStream = Convert.ToBase64String(ms.ToArray()), LastUpdatedOn = DateTime.Now });
+                        }
                     }
                 }
                 else if (doc != null)
@@ -66,6 +70,15 @@ namespace Briletec.Views
                 new ExceptionRepository().AddException(ex, "Loading document");
             }
             LoadingGrid.IsVisible = false;
+        }
+
+        /// <summary>
+        /// Nothing is pushed over this page, so it disappears when it is left.
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            (AudioStack.BindingContext as DocumentAudioViewModel)?.Release();
+            base.OnDisappearing();
         }
 
         private void FavouriteBtn_Clicked(object sender, EventArgs e)

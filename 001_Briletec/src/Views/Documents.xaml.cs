@@ -113,13 +113,14 @@ namespace Briletec.Views
         {
             try
             {
-                _documents = await service.GetDocuments(itsNo.ToString());
-                // The server list is saved locally before it is shown.
-                await Doc_rep.AddorUpdateDocuments(_documents);
+                var documents = await service.GetDocuments(itsNo.ToString());
                 // An empty server result leaves the current list and the stored files as they are.
                 // Unused documents are cleaned up only after a non-empty list has been saved.
-                if (_documents.Count > 0)
+                if (documents.Count > 0)
                 {
+                    _documents = documents;
+                    // The server list is saved locally before it is shown.
+                    await Doc_rep.AddorUpdateDocuments(_documents);
                     AllDocuments = getgroupedListData(_documents);
                     // Setting ItemsSource to null first makes the list view rebind fully to the
                     // new collection.
@@ -128,9 +129,10 @@ namespace Briletec.Views
                     await Doc_rep.DeleteAllUnusedDocuments();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                ExceptionRepository Exp_repo = new ExceptionRepository();
+                Exp_repo.AddException(ex, "Loading documents online");
             }
         }
 
@@ -148,7 +150,7 @@ namespace Briletec.Views
             {
                 groupingdocmodel docm = new groupingdocmodel()
                 {
-                    ShortName = item.Substring(0, 1),
+                    ShortName = string.IsNullOrEmpty(item) ? "" : item.Substring(0, 1),
                     LongName = item,
                 };
 

@@ -39,11 +39,11 @@ namespace Briletec.Views
             IsPresented = false;
         }
 
-        private void Logout()
+        private async void Logout()
         {
             Preferences.Set("IsUserLoggedIn", false);
-            new DbRepository().dropAllTables();
-            new ServiceRepository().dropAllTables();
+            await new DbRepository().dropAllTables();
+            await new ServiceRepository().dropAllTables();
             DataManager<ITSProfile>.Instance.DeleteAll();
             DataManager<DocumentFavouriteModel>.Instance.DeleteAll();
             DataManager<IdCardModel>.Instance.DeleteAll();

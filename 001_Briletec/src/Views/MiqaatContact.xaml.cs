@@ -108,9 +108,10 @@ namespace Briletec.Views
             }
             catch (Exception e)
             {
-                // On failure the list keeps whatever it showed before and only the spinner is
-                // hidden.
+                // On failure the list keeps whatever it showed before; the spinner is hidden and
+                // the error logged.
                 LoadingGrid.IsVisible = false;
+                new ExceptionRepository().AddException(e, "Loading miqaat contacts");
             }
         }
 
@@ -124,9 +125,9 @@ namespace Briletec.Views
             try
             {
                 MiqaatContactList.ItemsSource = null;
-                // Matching ignores case and works on the person name only; a null name or null
-                // search text throws and triggers a full reload.
-                MiqaatContactList.ItemsSource = contacts.Where(a => a.ContactPersonName.ToLower().Contains(MiqaatSearchBar.Text.ToLower()));
+                // Matching ignores case and works on the person name only; a missing name or
+                // search text counts as empty text.
+                MiqaatContactList.ItemsSource = contacts.Where(a => (a.ContactPersonName ?? "").ToLower().Contains((MiqaatSearchBar.Text ?? "").ToLower())).ToList();
             }
             catch (Exception)
             {

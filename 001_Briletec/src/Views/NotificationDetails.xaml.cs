@@ -44,8 +44,9 @@ namespace Briletec.Views
                 // Shows today's Hijri date, not the notification's date.
                 DateTxt.Text = date.Day.ToString() + " " + date.Month + ", " + date.Year.ToString();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                new ExceptionRepository().AddException(ex, "Notification details");
             }
         }
 

@@ -27,9 +27,8 @@ namespace Briletec.Views
 
             NotSearchBar.Placeholder = "Search";
             LoadNotificationData();
-            // Pull-to-refresh only replaces the in-memory list. It does not rebind ItemsSource,
-            // update StaticData.allnotifications or rewrite the local cache, so the visible list
-            // stays as it was until the search text changes.
+            // Pull-to-refresh replaces the in-memory list, StaticData.allnotifications and the
+            // local cache with the server's list, and shows it.
             NotificationsListView.RefreshCommand = new Command(async () =>
             {
                 if (PredefinedFunctions.isConnectionAvailable())
@@ -38,6 +37,9 @@ namespace Briletec.Views
                     var itsno = Preferences.Get("ITSNo", 0);
                     var response = await service.GetNotifications(itsno);
                     notifications = response;
+                    StaticData.allnotifications = notifications;
+                    await dbrep.AddNewNotifications(notifications);
+                    NotificationsListView.ItemsSource = notifications;
                 }
                 NotificationsListView.EndRefresh();
             });
@@ -96,9 +98,8 @@ namespace Briletec.Views
                 {
                     NotificationsListView.ItemsSource = null;
                     // Matches the text case-insensitively against either the message or the
-                    // notification type. A null message or type throws, and the catch then shows
-                    // the unfiltered list.
-                    NotificationsListView.ItemsSource = notifications.Where(a => a.message.ToLower().Contains(NotSearchBar.Text.ToLower()) || a.NotificationType.ToLower().Contains(NotSearchBar.Text.ToLower()));
+                    // notification type; a missing message or type counts as empty text.
+                    NotificationsListView.ItemsSource = notifications.Where(a => (a.message ?? "").ToLower().Contains(NotSearchBar.Text.ToLower()) || (a.NotificationType ?? "").ToLower().Contains(NotSearchBar.Text.ToLower()));
                 }
                 else
                 {

@@ -21,8 +21,8 @@ namespace Briletec.Views
             loadGate();
         }
         /// <summary>
-        /// When online, the stored copy is deleted before downloading. If no URL is configured, no
-        /// fresh copy is saved and the map is no longer available offline either.
+        /// When online, the map is downloaded and replaces the stored copy. If no URL is configured
+        /// or the download fails, the stored copy is kept for offline use.
         /// </summary>
         private async void loadGate()
         {
@@ -33,8 +33,6 @@ namespace Briletec.Views
                 if (PredefinedFunctions.isConnectionAvailable())
                 {
                     var doc = await rep.GetDocData("passgateladies");
-                    if (doc != null)
-                    { await rep.DeleteDocData(doc); }
                     var url = Preferences.Get("GateMapPassURL", "briletec");
                     // "briletec" is the default returned when the preference is unset, so it is
                     // treated as "no URL configured".
@@ -55,13 +53,19 @@ namespace Briletec.Views
                             stream.CopyTo(ms);
                             Base64String = Convert.ToBase64String(ms.ToArray());
                         }
-                        rep.AddDocData(new DocumentsLocal() { DocName = "passgateladies", DocStream = Base64String, LastUpdatedOn = DateTime.Now });
+                        // The stored copy is replaced only once a new map has been downloaded.
+                        if (Base64String != "")
+                        {
+                            if (doc != null)
+                            { await rep.DeleteDocData(doc); }
+                            await rep.AddDocData(new DocumentsLocal() { DocName = "passgateladies", DocStream = Base64String, LastUpdatedOn = DateTime.Now });
+                        }
                     }
                     LoadingGrid.IsVisible = false;
                 }
                 else
                 {
-                    // When offline and nothing is stored, the loading grid stays visible.
+                    // When offline and nothing is stored, the person is told to connect.
                     var doc = await rep.GetDocData("passgateladies");
                     if (doc != null)
                     {
@@ -69,11 +73,17 @@ namespace Briletec.Views
                         pdfViewerControl.LoadDocument(ms);
                         LoadingGrid.IsVisible = false;
                     }
+                    else
+                    {
+                        LoadingGrid.IsVisible = false;
+                        await DisplayAlert("No Internet Connection available", "No internet connection present, please try again once connected", "Close");
+                    }
                 }
             }
             catch (Exception ex)
             {
                 LoadingGrid.IsVisible = false;
+                new ExceptionRepository().AddException(ex, "Loading gate map");
             }
         }
     }

@@ -32,8 +32,8 @@ namespace Briletec.Views
         {
             try
             {
-                // When offline the list is left empty even though the passes are in memory.
-                if (PredefinedFunctions.isConnectionAvailable())
+                // The passes in memory are shown online and offline alike.
+                if (StaticData.AllPassesForCurrentUser != null)
                 {
                     LoadingGrid.IsVisible = true;
                     Webservice service = new Webservice();

@@ -38,13 +38,11 @@ namespace Briletec.Views
             catch (Exception ex)
             {
             }
-            // Pull-to-refresh reloads from the service but does not reapply the date filter or
-            // rebind the list, so new passes appear only after the page is reloaded.
+            // Pull-to-refresh loads the passes as the page's first load does: the date filter is
+            // applied again, the list rebound and a failure shown.
             PassListView.RefreshCommand = new Command(async () =>
             {
-                var itsno = Preferences.Get("ITSNo", 0);
-                Webservice service = new Webservice();
-                await LoadPassOnline(itsno, service);
+                await LoadPassData();
                 PassListView.EndRefresh();
             });
             LoadPassData();
@@ -53,7 +51,7 @@ namespace Briletec.Views
         {
             base.OnAppearing();
         }
-        private async void LoadPassData()
+        private async Task LoadPassData()
         {
             try
             {

@@ -87,8 +87,8 @@ namespace Briletec.Views
                     }
                     RequestTypePicker.ItemsSource = srCategories;
                     RequestVenuePicker.ItemsSource = srVenues;
-                    // The loading overlay is only hidden on success; if a call throws, the
-                    // exception is logged and the overlay stays up.
+                    // If a call throws, the exception is logged, the overlay hidden and the error
+                    // shown.
                     LoadingGrid.IsVisible = false;
 
                 }
@@ -101,7 +101,8 @@ namespace Briletec.Views
             {
                 ExceptionRepository repos = new ExceptionRepository();
                 repos.AddException(ex, "Exception in SR AddPage");
-
+                LoadingGrid.IsVisible = false;
+                await DisplayAlert("Error", "Unfortunately, an error has occurred, please try again in some time.", "Close");
             }
         }
 
@@ -144,8 +145,14 @@ namespace Briletec.Views
                     complaint.ITSId = itsNo;
                     // A new concern is always sent with status 0.
                     complaint.Status = 0;
-                    await service.PostServiceRequest(complaint);
+                    var result = await service.PostServiceRequest(complaint);
                     LoadingGrid.IsVisible = false;
+                    // A refused post keeps the page as it is, so the concern can be sent again.
+                    if (result != "Success")
+                    {
+                        await DisplayAlert("Error", "Unfortunately, an error has occurred, please try again in some time.", "Close");
+                        return;
+                    }
                     await DisplayAlert("Concern", "Your Feedback / Concern raised successfully.", "Close");
                     // The list is reloaded and the flag set so the previous page can show the new
                     // concern after the pop.
@@ -158,6 +165,7 @@ namespace Briletec.Views
             }
             catch (Exception ex)
             {
+                LoadingGrid.IsVisible = false;
                 await DisplayAlert("Error", ex.Message, "Close");
             }
         }
@@ -281,24 +289,20 @@ namespace Briletec.Views
                     return;
 
                 using (var memoryStream = new MemoryStream())
+                using (var stream = file.GetStream())
                 {
-                    var stream = file.GetStream();
-
                     // The MediaFile is disposed before its stream is read; the stream is still
-                    // read afterwards for both the base64 copy and the preview.
+                    // read afterwards, once, and the preview reads the copy of it.
                     file.Dispose();
                     stream.CopyTo(memoryStream);
 
                     imageData.Add(Convert.ToBase64String(memoryStream.ToArray()));
-                    // Rewound because CopyTo left it at the end, and the preview reads it again
-                    // from the start.
-                    stream.Position = 0;
 
                     Image imagedata = new Image
                     {
                         HeightRequest = 100,
                         WidthRequest = 60,
-                        Source = ImageSource.FromStream(() => stream)
+                        Source = ImageSource.FromStream(() => new MemoryStream(memoryStream.ToArray()))
                     };
                     count++;
                     RemoveBtn.IsVisible = true;
@@ -331,19 +335,18 @@ namespace Briletec.Views
                     return;
 
                 using (var memoryStream = new MemoryStream())
+                using (var stream = file.GetStream())
                 {
-                    var stream = file.GetStream();
                     file.Dispose();
                     stream.CopyTo(memoryStream);
 
                     imageData.Add(Convert.ToBase64String(memoryStream.ToArray()));
-                    stream.Position = 0;
 
                     Image imagedata = new Image
                     {
                         HeightRequest = 100,
                         WidthRequest = 60,
-                        Source = ImageSource.FromStream(() => stream)
+                        Source = ImageSource.FromStream(() => new MemoryStream(memoryStream.ToArray()))
                     };
                     count++;
                     RemoveBtn.IsVisible = true;

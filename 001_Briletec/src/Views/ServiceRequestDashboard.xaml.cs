@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Briletec.WebLayer;
 using Briletec.Models;
 using Xamarin.Forms;
@@ -24,9 +25,8 @@ namespace Briletec.Views
 
             RequestsListBox.RefreshCommand = new Command(async () =>
             {
-                // LoadComplaints is not awaited, so EndRefresh runs immediately and the spinner
-                // stops before the data has been reloaded.
-                LoadComplaints();
+                // EndRefresh runs once the data has been reloaded.
+                await LoadComplaints();
 
                 RequestsListBox.EndRefresh();
             });
@@ -84,11 +84,10 @@ namespace Briletec.Views
         }
 
         /// <summary>
-        /// Fire-and-forget async void: callers (constructor, pull-to-refresh) continue before the
-        /// server reply arrives, so the list fills later and exceptions here are not observed by
-        /// them.
+        /// The constructor does not wait for it, so the list fills later; pull-to-refresh awaits
+        /// it.
         /// </summary>
-        private async void LoadComplaints()
+        private async Task LoadComplaints()
         {
             LoadingGrid.IsVisible = true;
             // Preferences default of 0 means a member with no stored "ITSNo" is queried as ITS 0.
@@ -100,8 +99,9 @@ namespace Briletec.Views
             // throw.
             StaticData.AllComplaints = serviceRequestsList;
 
-            // The initial view shows only "In Progress" items, matching the Completed button being
-            // highlighted in the constructor.
+            // The view shows only "In Progress" items, with the Completed button highlighted to
+            // match.
+            MakeCompletedButtonActive();
             RequestsListBox.ItemsSource = StaticData.AllComplaints
                                                      .Where(a => a.ComplaintStatus == "In Progress").ToList();
 
@@ -128,7 +128,8 @@ namespace Briletec.Views
 
         /// <summary>
         /// Every appearance, including the return from SRAddPage or SRDetail, re-applies the "In
-        /// Progress" filter and highlights nothing new, so a previously chosen filter is not kept.
+        /// Progress" filter and highlights its button, so a previously chosen filter is not kept.
+        /// The list stays empty while no complaints are loaded yet.
         /// </summary>
         protected override void OnAppearing()
         {
@@ -142,8 +143,9 @@ namespace Briletec.Views
                 StaticData.isFromAddPage = true;
             }
 
+            MakeCompletedButtonActive();
             RequestsListBox.ItemsSource = null;
-            RequestsListBox.ItemsSource = StaticData.AllComplaints
+            RequestsListBox.ItemsSource = StaticData.AllComplaints?
                                                      .Where(a => a.ComplaintStatus == "In Progress").ToList();
             base.OnAppearing();
         }

@@ -192,11 +192,12 @@ namespace Briletec.WebLayer
         {
             try
             {
-                // Errors are not logged here; any failure just yields an empty list.
+                // Any failure is logged and yields an empty list.
                 return JsonConvert.DeserializeObject<List<MobileSettings>>(await GetData(Constants.BaseAppUrl + "Settings/GetAllMobileSettings?ITSId=" + ITSId.ToString() + "&AppId=" + AppId.ToString()));
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                _excpRep.AddException(e, "GetSettings");
                 return new List<MobileSettings>();
             }
         }
@@ -206,8 +207,9 @@ namespace Briletec.WebLayer
             {
                 return JsonConvert.DeserializeObject<List<IdCardModel>>(await GetData(Constants.BaseAppUrl + "IdCard/GetMyIdCards?ITSId=" + ITSId.ToString()));
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                _excpRep.AddException(e, "GetMyIdCards");
                 return new List<IdCardModel>();
             }
         }
@@ -438,9 +440,9 @@ namespace Briletec.WebLayer
             {
                 var httpClient = new HttpClient();
                 var uri = new Uri(url);
-                // The status code is not checked, so an error page's bytes would be encoded as if
-                // they were the image.
+                // An error status throws, so an error page is never encoded as the image.
                 var response = await httpClient.GetAsync(uri);
+                response.EnsureSuccessStatusCode();
                 var content = await response.Content.ReadAsByteArrayAsync();
                 string base64 = Convert.ToBase64String(content);
 
@@ -491,6 +493,7 @@ namespace Briletec.WebLayer
                 var httpClient = new HttpClient();
                 var uri = new Uri(url);
                 var response = await httpClient.GetAsync(uri);
+                response.EnsureSuccessStatusCode();
                 var content = await response.Content.ReadAsStreamAsync();
                 
 
